@@ -1,0 +1,17 @@
+namespace KactusDiscovery
+{
+    using System.ServiceModel;
+
+    public class ServiceWrapper<T>
+    {
+        public T Channel { get; private set; }
+
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            /*valueA es el servidor de aplicaciones y valueB su puerto TCP; el servicio se publica con el nombre del contrato*/
+            NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
+            EndpointAddress address = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
+            this.Channel = new ChannelFactory<T>(binding, address).CreateChannel();
+        }
+    }
+}
