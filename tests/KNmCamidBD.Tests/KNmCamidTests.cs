@@ -57,6 +57,9 @@ namespace KNmCamidBD.Tests
 
             Assert.Equal(1, camid.ProgramLogin(new object[] { "", "x" }, out dataOut, out txtError));
             Assert.Equal("Usuario o clave no validos", txtError);
+
+            host.Close();
+            Assert.Equal(1, camid.ProgramLogin(new object[] { "ana", "secreto" }, out dataOut, out txtError));
         }
 
         [Fact]

@@ -41,6 +41,8 @@ namespace KNmCamidBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (this.com != null)
+                ((IClientChannel)this.com).Abort();
             this.com = new ServiceWrapper<IKNmCamidWCF>(valueA, valueB).Channel;
         }
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
@@ -283,13 +285,13 @@ namespace KNmCamidBD
             {
                 p_data_out = (object)0;
                 p_txtError = Exception.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException Exception)
             {
                 p_data_out = (object)0;
                 p_txtError = Exception.Message;
-                return 0;
+                return 1;
             }
             catch (Exception Exception)
             {

@@ -11,7 +11,9 @@ namespace KactusDiscovery
             /*valueA es el servidor de aplicaciones y valueB su puerto TCP; el servicio se publica con el nombre del contrato*/
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
             EndpointAddress address = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
-            this.Channel = new ChannelFactory<T>(binding, address).CreateChannel();
+            ChannelFactory<T> factory = new ChannelFactory<T>(binding, address);
+            this.Channel = factory.CreateChannel();
+            ((ICommunicationObject)this.Channel).Closed += (sender, e) => factory.Abort();
         }
     }
 }
