@@ -7,7 +7,7 @@ namespace KNmCamidBD
     [Guid("FB750EED-9121-4FCE-BA6C-1139665C21C5")]
     public interface IKNmCamid
     {
-        void Set_Appserver(string  valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         Int32 ProgramLogin(Object p_data_in, out Object p_data_out, out String p_txtError);
         Int32 Generic(Object pDataIN, out Object pDataOUT);
         DateTime BuscarFechaServidor();

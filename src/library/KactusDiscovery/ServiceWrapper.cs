@@ -6,11 +6,11 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStPuerto)
         {
-            /*valueA es el servidor de aplicaciones y valueB su puerto TCP; el servicio se publica con el nombre del contrato*/
+            /*El servicio se publica con el nombre del contrato*/
             NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
-            EndpointAddress address = new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
+            EndpointAddress address = new EndpointAddress("net.tcp://" + pStServidor + ":" + pStPuerto + "/" + typeof(T).Name);
             ChannelFactory<T> factory = new ChannelFactory<T>(binding, address);
             this.Channel = factory.CreateChannel();
             ((ICommunicationObject)this.Channel).Closed += (sender, e) => factory.Abort();
