@@ -151,8 +151,7 @@ namespace KNmCamidBD
             catch (CommunicationException Exception)
             {
                 InicializaServer();
-                object data = com.AS_DataRequest(ProviderName, dataParams);
-                return data;
+                return com.AS_DataRequest(ProviderName, dataParams);
             }
             catch (TimeoutException Exception)
             {
@@ -177,8 +176,7 @@ namespace KNmCamidBD
             {
                 InicializaServer();
 
-                object data = com.AS_GetProviderNames();
-                return data;
+                return com.AS_GetProviderNames();
             }
             catch (TimeoutException Exception)
             {
@@ -203,8 +201,7 @@ namespace KNmCamidBD
             {
                 InicializaServer();
 
-                object data = com.AS_GetParams(ProviderName, ref OwnerData);
-                return data;
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException Exception)
             {
@@ -229,8 +226,7 @@ namespace KNmCamidBD
             {
                 InicializaServer();
 
-                object data = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return data;
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException Exception)
             {
@@ -283,13 +279,13 @@ namespace KNmCamidBD
             }
             catch (CommunicationException Exception)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = Exception.Message;
                 return 1;
             }
             catch (TimeoutException Exception)
             {
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = Exception.Message;
                 return 1;
             }
@@ -325,8 +321,7 @@ namespace KNmCamidBD
         {
             try
             {
-                DateTime dtmFecha = this.com.BuscarFechaServidor();
-                return dtmFecha;
+                return this.com.BuscarFechaServidor();
             }
             catch (FaultException Exception) { throw new System.Runtime.InteropServices.COMException(Exception.Message); }
 
@@ -373,9 +368,7 @@ namespace KNmCamidBD
             {
                 Object[] data = (Object[])pDataIN;
 
-                int dataResult = this.com.GenerarRMT(data);
-
-                return dataResult;
+                return this.com.GenerarRMT(data);
             }
             catch (FaultException Exception)
             {
@@ -466,13 +459,13 @@ namespace KNmCamidBD
             }
             catch (CommunicationException Exception)
             {
-                pDataOut = (object)0;
+                pDataOut = 0;
                 pStError = Exception.Message;
                 return 0;
             }
             catch (TimeoutException Exception)
             {
-                pDataOut = (object)0;
+                pDataOut = 0;
                 pStError = Exception.Message;
                 return 0;
             }
